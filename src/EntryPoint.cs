@@ -91,9 +91,7 @@ namespace Plugin
          var htr = PluginContext.Operations.GetHostRestaurant();
          item.DefaultTags.Add("RestaurantName", htr?.Name);
          item.DefaultTags.Add("DepartmentCode", htr?.DepartmentCode);
-         // Unlike the other lines here, this one has no ?., so a null restaurant throws at this
-         // point.
-         item.DefaultTags.Add("CompanyName", htr.CompanyName);
+         item.DefaultTags.Add("CompanyName", htr?.CompanyName);
          item.DefaultTags.Add("DepartmentId", htr?.DepartmentId.ToString());
       }
 
