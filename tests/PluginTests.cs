@@ -89,7 +89,7 @@ namespace Plugin.Tests
       [InlineData(LogEventLevel.Error, true, "ERROR")]
       [InlineData(LogEventLevel.Error, false, "ERROR")]
       [InlineData(LogEventLevel.Information, false, "INFO")]
-      [InlineData(LogEventLevel.Fatal, false, "WARN")]
+      [InlineData(LogEventLevel.Fatal, true, "ERROR")]
       public void HostLogSinkMapsLevelsAndUsesTheFormatProvider(LogEventLevel level, bool withException, string expectedLevel)
       {
          var exception = withException ? new InvalidOperationException("boom") : null;

@@ -15,19 +15,19 @@ namespace Plugin.LogEventSinks
       }
 
       /// <summary>
-      /// Error events carry their exception when present; Information maps to Info; every other
-      /// level, including Debug and Fatal, is written as Warn.
+      /// Error and Fatal events carry their exception when present; Information maps to Info; every
+      /// other level, including Debug, is written as Warn.
       /// </summary>
       public void Emit(LogEvent logEvent)
       {
          var message = logEvent.RenderMessage(_formatProvider);
 
-         if (logEvent.Level == LogEventLevel.Error && logEvent.Exception != null)
+         if (logEvent.Level >= LogEventLevel.Error && logEvent.Exception != null)
          {
             PluginContext.Log.Error(message, logEvent.Exception);
             return;
          }
-         else if (logEvent.Level == LogEventLevel.Error)
+         else if (logEvent.Level >= LogEventLevel.Error)
          {
             PluginContext.Log.Error(message);
             return;
