@@ -80,19 +80,19 @@ namespace Plugin
       private static void AddIikoTags(Sentry.Serilog.SentrySerilogOptions item)
       {
          // Each ?. leaves the tag value null when the host object is null.
-         var ht = PluginContext.Operations.GetHostTerminal();
-         item.DefaultTags.Add("TerminalId", ht?.Id.ToString());
-         item.DefaultTags.Add("TerminalName", ht?.Name);
+         var hostTerminal = PluginContext.Operations.GetHostTerminal();
+         item.DefaultTags.Add("TerminalId", hostTerminal?.Id.ToString());
+         item.DefaultTags.Add("TerminalName", hostTerminal?.Name);
 
-         var htg = PluginContext.Operations.GetHostTerminalsGroup();
-         item.DefaultTags.Add("TerminalsGroupId", htg?.Id.ToString());
-         item.DefaultTags.Add("TerminalsGroupName", htg?.Name);
+         var hostTerminalsGroup = PluginContext.Operations.GetHostTerminalsGroup();
+         item.DefaultTags.Add("TerminalsGroupId", hostTerminalsGroup?.Id.ToString());
+         item.DefaultTags.Add("TerminalsGroupName", hostTerminalsGroup?.Name);
 
-         var htr = PluginContext.Operations.GetHostRestaurant();
-         item.DefaultTags.Add("RestaurantName", htr?.Name);
-         item.DefaultTags.Add("DepartmentCode", htr?.DepartmentCode);
-         item.DefaultTags.Add("CompanyName", htr?.CompanyName);
-         item.DefaultTags.Add("DepartmentId", htr?.DepartmentId.ToString());
+         var hostRestaurant = PluginContext.Operations.GetHostRestaurant();
+         item.DefaultTags.Add("RestaurantName", hostRestaurant?.Name);
+         item.DefaultTags.Add("DepartmentCode", hostRestaurant?.DepartmentCode);
+         item.DefaultTags.Add("CompanyName", hostRestaurant?.CompanyName);
+         item.DefaultTags.Add("DepartmentId", hostRestaurant?.DepartmentId.ToString());
       }
 
       /// <summary>
